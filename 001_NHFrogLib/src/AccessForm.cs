@@ -7,6 +7,7 @@ namespace NHFrog.Lib
 	using System.Windows.Forms;
     using ADODB;			//应用api方式要加的
     using OleDB = System.Data.OleDb;	//必须用  NET(原有的OleDB有冲突)
+	using NHFrogGeneratorWizard;	//IDGeneratorKinds
     	
 	/// <summary>
 	/// 主窗体类
@@ -290,7 +291,7 @@ namespace NHFrog.Lib
 				PropertyInfo prop=new PropertyInfo(col);
 				if (col.IsPrimaryKey) 	//是主键
 				{
-					hbm.SetIDField(prop,IDGeneratorKinds.Identity);
+					hbm.SetIDField(prop,IDGeneratorKinds.identity);
 				}
 				else
 				{

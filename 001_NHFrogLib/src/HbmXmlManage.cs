@@ -5,6 +5,7 @@ namespace NHFrog.Lib
 	using System.Data.OleDb;
 	using System.Collections;
 	using System.IO;
+	using NHFrogGeneratorWizard;	//IDGeneratorKinds
 
 	/// <summary>
 	/// 生成NHibernate的配置文件
@@ -76,6 +77,13 @@ namespace NHFrog.Lib
 			root.SetAttribute("xmlns","urn:nhibernate-mapping-2.0");			
 			_doc.AppendChild(root);
 			_root=_doc.DocumentElement;
+
+			//建立节点
+			XmlElement cls=_doc.CreateElement("class");		//程序类	
+			cls.SetAttribute("name",string.Format("{0}.{1},{0}",AssemlyFile,ClassName));
+			cls.SetAttribute("table",TableName);
+			_firstNode=cls;
+			_root.AppendChild(cls);
 		}
 
 		/// <summary>
@@ -85,11 +93,6 @@ namespace NHFrog.Lib
 		/// <param name="pAccess">主键生成方式</param>
 		public void SetIDField(PropertyInfo pIDProperty,IDGeneratorKinds pAccess)
 		{
-			//建立节点
-			XmlElement cls=_doc.CreateElement("class");		//程序类	
-			cls.SetAttribute("name",string.Format("{0}.{1},{0}",AssemlyFile,ClassName));
-			cls.SetAttribute("table",TableName);
-			
 			//创建ID节点
 			XmlElement id=_doc.CreateElement("id");
 			id.SetAttribute("name",pIDProperty.PropertyName);			//设置属性名		
@@ -102,9 +105,7 @@ namespace NHFrog.Lib
 			idgen.SetAttribute("class",pAccess.ToString());			
 			id.AppendChild(idgen);
 
-			cls.AppendChild(id);
-			_firstNode=cls;
-			_root.AppendChild(cls);
+			_firstNode.AppendChild(id);
 		}
 
 		/// <summary>

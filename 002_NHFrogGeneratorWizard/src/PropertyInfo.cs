@@ -1,5 +1,6 @@
 using System;
 using System.Data.OleDb;
+using NHFrog.Lib;
 
 namespace NHFrogGeneratorWizard
 {

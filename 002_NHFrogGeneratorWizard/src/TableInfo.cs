@@ -1,6 +1,7 @@
 using System.Data.OleDb;
 using EnvDTE;
 using VSLangProj;
+using NHFrog.Lib;
 
 namespace NHFrogGeneratorWizard
 {
