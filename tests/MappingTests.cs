@@ -58,7 +58,7 @@ namespace NHFrog.Tests
 		[InlineData(OleDbType.WChar, "string")]
 		[InlineData(OleDbType.Decimal, "Decimal")]
 		[InlineData(OleDbType.Boolean, "Boolean")]
-		[InlineData(OleDbType.DBTimeStamp, "string")]
+		[InlineData(OleDbType.DBTimeStamp, "DateTime")]
 		public void LibMappingType(OleDbType type, string expected)
 		{
 			Assert.Equal(expected, Lib.HbmXmlManage.GetHBType(type));

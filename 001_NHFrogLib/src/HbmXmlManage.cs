@@ -161,6 +161,8 @@ namespace NHFrog.Lib
 					return "Decimal";
 				case OleDbType.Boolean :
 					return "Boolean";
+				case OleDbType.DBTimeStamp :
+					return "DateTime";
 			}
 			return "string";
 		}
