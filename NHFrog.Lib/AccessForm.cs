@@ -270,7 +270,7 @@ namespace NHFrog.Lib
  
 			//检查节点选中的是表还是列
 			DbObject selObject=(DbObject)selNode.Tag;
-			if (selObject.Hello()=="COLUMN")
+			if (selObject.GetTypeFlag()=="COLUMN")
 			{
 				selNode=selNode.Parent;	//取得父节点
 			}

@@ -12,7 +12,7 @@ namespace NHFrog.Lib
 		/// 不能使用isinstance ，因为没用Object脚本类
 		/// </summary>
 		/// <returns>类型标志</returns>
-		public virtual string Hello()
+		public virtual string GetTypeFlag()
 		{
 			return "DbObject";
 		}
@@ -57,7 +57,7 @@ namespace NHFrog.Lib
 		///  检查类型
 		/// </summary>
 		/// <returns>类型标志</returns>
-		public override string Hello()
+		public override string GetTypeFlag()
 		{
 			return "COLUMN";
 		}
@@ -213,7 +213,7 @@ namespace NHFrog.Lib
 		/// 类型检查
 		/// </summary>
 		/// <returns>类型标志</returns>
-		public override string Hello()
+		public override string GetTypeFlag()
 		{
 			return "TABLE";
 		}

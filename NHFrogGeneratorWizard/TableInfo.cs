@@ -29,7 +29,7 @@ namespace NHFrogGeneratorWizard
 		/// <summary>
 		/// Identifies this database object as a table by returning "TABLE".
 		/// </summary>
-		public override string Hello()
+		public override string GetTypeFlag()
 		{
 			return "TABLE";
 		}
