@@ -1,11 +1,11 @@
 namespace NHFrogGeneratorWizard
 {
+	/// <summary>
+	/// Kinds of id generator. The names match the generator class names, with '_' for '.', apart
+	/// from the unknow entry.
+	/// </summary>
 	public enum IDGeneratorKinds
 	{
-		/// <summary>
-		/// Kinds of id generator. The names match the generator class names apart from the unknow
-		/// entry.
-		/// </summary>
 		unknow,
 		identity,
 		sequence,
