@@ -15,7 +15,7 @@ using Xunit;
 namespace NHFrog.Tests
 {
 	/// <summary>
-	/// The jobs of the main window, run through its own buttons and tree on SQLite files made in a
+	/// The main window, run through its own buttons and tree on SQLite files made in a
 	/// temporary folder. Each modal dialog that a handler opens is answered here: the connection
 	/// dialog gets a connection string, a message box is closed and its text kept.
 	/// </summary>
